@@ -10,10 +10,11 @@ namespace Serial_receive
     public partial class Serial_receive : Form
     {
         /// <summary>
-        /// Receive buffer for one 16-byte device record. DataReceivedHandler fills it and Type
-        /// decodes it.
+        /// Receive buffer for one 16-byte device record. DataReceivedHandler fills it, dataCount
+        /// bytes so far, and hands a copy of each full record to Type, which decodes it.
         /// </summary>
         byte[] dataIN;
+        int dataCount;
 
         List<Record> Data;
         SerialPort sp;
@@ -106,9 +107,18 @@ namespace Serial_receive
         {
             // Runs on a serial-port worker thread, not the UI thread.
             SerialPort sp = (SerialPort)sender;
-            sp.Read(dataIN, 0, 16);
-            // Decoding touches richTextBox1, so it is marshalled to the UI thread through Invoke.
-            this.Invoke(new EventHandler(Type));
+            // A record can arrive over several events, and one event can bring several records.
+            while (sp.BytesToRead > 0)
+            {
+                dataCount += sp.Read(dataIN, dataCount, 16 - dataCount);
+                if (dataCount == 16)
+                {
+                    dataCount = 0;
+                    // Decoding touches richTextBox1, so it is marshalled to the UI thread. BeginInvoke
+                    // does not wait for it, so closing the port on the UI thread cannot deadlock here.
+                    this.BeginInvoke(new EventHandler(Type), dataIN.Clone(), EventArgs.Empty);
+                }
+            }
         }
         /// <summary>
         /// Record layout: bytes 0-5 are BCD year, month, day, hour, minute and second; bytes 6-10
@@ -116,11 +126,14 @@ namespace Serial_receive
         /// </summary>
         private void Type(object s, EventArgs a)
         {
+            // s is the record that DataReceivedHandler hands on.
+            byte[] dataIN = (byte[])s;
             if (dataIN.Length == 16)
             {
                 // BCD decode: the high nibble gives the tens and the low nibble the units. For
-                // example, 0x23 becomes 2*10+3 = 23, and the year becomes 2023. An invalid date
-                // makes the DateTime constructor throw.
+                // example, 0x23 becomes 2*10+3 = 23, and the year becomes 2023. An invalid date,
+                // as in a corrupted record, makes the DateTime constructor throw; that record is
+                // reported and left out.
                 int year = ((dataIN[0] & 0xF0) >> 4) * 10 + (dataIN[0] & 0x0F) + 2000;
                 int month = ((dataIN[1] & 0xF0) >> 4) * 10 + (dataIN[1] & 0x0F);
                 int day = ((dataIN[2] & 0xF0) >> 4) * 10 + (dataIN[2] & 0x0F);
@@ -128,7 +141,16 @@ namespace Serial_receive
                 int minutes = ((dataIN[4] & 0xF0) >> 4) * 10 + (dataIN[4] & 0x0F);
                 int seconds = ((dataIN[5] & 0xF0) >> 4) * 10 + (dataIN[5] & 0x0F);
 
-                DateTime Timestamp = new DateTime(year, month, day, hours, minutes, seconds);
+                DateTime Timestamp;
+                try
+                {
+                    Timestamp = new DateTime(year, month, day, hours, minutes, seconds);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "Message", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return;
+                }
                 string Identificator = "";
                 
                 // Five ID bytes become ten upper-case hex digits. For example, 0x0A 0x1B ...
@@ -157,11 +179,6 @@ namespace Serial_receive
 
         private void Open_sp_btn_Click(object sender, EventArgs e)
         {       
-            open_sp.Enabled = false;
-            close_sp.Enabled = true;
-            read_data_btn.Enabled = true;
-            Clear_data_pic_btn.Enabled = true;
-            Set_time_btn.Enabled = true;
             try
             {
                 // The line settings are fixed at 9600 baud, 8 data bits, no parity and 1 stop bit.
@@ -169,7 +186,15 @@ namespace Serial_receive
                 sp = new SerialPort((sp_ports.SelectedItem as ComboboxItem).Value.ToString(), 9600, Parity.None, 8, StopBits.One);
                 sp.DataReceived += new
                     SerialDataReceivedEventHandler(DataReceivedHandler);
+                // A part record left from an earlier port is not joined to this port's data.
+                dataCount = 0;
                 sp.Open();
+                // The buttons change only once the port is open.
+                open_sp.Enabled = false;
+                close_sp.Enabled = true;
+                read_data_btn.Enabled = true;
+                Clear_data_pic_btn.Enabled = true;
+                Set_time_btn.Enabled = true;
             }
             catch (Exception ex)
             {

@@ -8,6 +8,7 @@ using System.IO.Ports;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 
@@ -91,19 +92,21 @@ namespace Serial_receive.Tests
 
         /// <summary>
         /// Mono's SerialPort never raises DataReceived, so the test does that part of the host:
-        /// once the logger's records have arrived, it raises the event once per 16-byte record.
+        /// once the logger's records have all arrived, it raises the event once, from a worker
+        /// thread as SerialPort does, and the handler must not wait for the UI thread.
         /// </summary>
         void ReadRecords(int count)
         {
             Click("read_data_btn");
             Assert.Equal("READ: sent " + count + " readings", LoggerSays());
+            SerialPort port = Port;
             Stopwatch waited = Stopwatch.StartNew();
-            while (Port.BytesToRead < 16 * count && waited.ElapsedMilliseconds < 5000)
+            while (port.BytesToRead < 16 * count && waited.ElapsedMilliseconds < 5000)
                 Thread.Sleep(20);
             MethodInfo raise = typeof(SerialPort).GetMethod("OnDataReceived", BindingFlags.NonPublic | BindingFlags.Instance,
                 null, new[] { typeof(SerialDataReceivedEventArgs) }, null);
-            for (int i = 0; i < count; i++)
-                raise.Invoke(Port, new object[] { null });
+            Assert.True(Task.Run(() => raise.Invoke(port, new object[] { null })).Wait(5000), "the handler waits for the UI thread");
+            Application.DoEvents();
         }
 
         /// <summary>
@@ -116,7 +119,9 @@ namespace Serial_receive.Tests
             timer.Tick += (s, e) =>
             {
                 Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form && f.Visible);
-                if (dialog != null)
+                if (form.IsDisposed)
+                    timer.Stop();
+                else if (dialog != null)
                 {
                     timer.Stop();
                     act(dialog);
@@ -157,6 +162,13 @@ namespace Serial_receive.Tests
         [Fact]
         public void OpenClose_OpensTheSelectedPort_AndClosingTheFormClosesIt()
         {
+            Find<ComboBox>("sp_ports").SelectedIndex = -1;
+            WhenDialogOpens(dialog => ButtonOf(dialog, "OK").PerformClick());
+            Click("open_sp");
+            Assert.True(Find<Button>("open_sp").Enabled);
+            foreach (string name in new[] { "close_sp", "read_data_btn", "Clear_data_pic_btn", "Set_time_btn" })
+                Assert.False(Find<Button>(name).Enabled, name);
+
             OpenLoggerPort();
             Assert.True(Port.IsOpen);
             Assert.False(Find<Button>("open_sp").Enabled);
@@ -188,6 +200,12 @@ namespace Serial_receive.Tests
                        + "10:00:00\t01. 12. 2026 \tFF00000001\t22.10°C\t43.75%\n",
                          Find<RichTextBox>("richTextBox1").Text);
             Assert.True(Find<Button>("save_data").Enabled);
+
+            // A corrupted record (month 13) is reported and left out.
+            WhenDialogOpens(dialog => ButtonOf(dialog, "OK").PerformClick());
+            typeof(Serial_receive).GetMethod("Type", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form,
+                new object[] { new byte[] { 0x26, 0x13, 0x01, 0x08, 0, 0, 1, 2, 3, 4, 5, 0x10, 0x68, 0x13, 0x88, 0 }, EventArgs.Empty });
+            Assert.Equal(3, Find<RichTextBox>("richTextBox1").Lines.Count(line => line != ""));
         }
 
         [Fact]
