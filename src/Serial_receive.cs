@@ -11,7 +11,7 @@ namespace Serial_receive
     {
         /// <summary>
         /// Receive buffer for one 16-byte device record. DataReceivedHandler fills it, dataCount
-        /// bytes so far, and hands a copy of each full record to Type, which decodes it.
+        /// bytes so far, and hands a copy of each full record to DecodeRecord.
         /// </summary>
         byte[] dataIN;
         int dataCount;
@@ -116,7 +116,7 @@ namespace Serial_receive
                     dataCount = 0;
                     // Decoding touches richTextBox1, so it is marshalled to the UI thread. BeginInvoke
                     // does not wait for it, so closing the port on the UI thread cannot deadlock here.
-                    this.BeginInvoke(new EventHandler(Type), dataIN.Clone(), EventArgs.Empty);
+                    this.BeginInvoke(new EventHandler(DecodeRecord), dataIN.Clone(), EventArgs.Empty);
                 }
             }
         }
@@ -124,7 +124,7 @@ namespace Serial_receive
         /// Record layout: bytes 0-5 are BCD year, month, day, hour, minute and second; bytes 6-10
         /// are the sensor ID; bytes 11-12 and 13-14 are big-endian temperature and humidity.
         /// </summary>
-        private void Type(object s, EventArgs a)
+        private void DecodeRecord(object s, EventArgs a)
         {
             // s is the record that DataReceivedHandler hands on.
             byte[] dataIN = (byte[])s;

@@ -203,7 +203,7 @@ namespace Serial_receive.Tests
 
             // A corrupted record (month 13) is reported and left out.
             WhenDialogOpens(dialog => ButtonOf(dialog, "OK").PerformClick());
-            typeof(Serial_receive).GetMethod("Type", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form,
+            typeof(Serial_receive).GetMethod("DecodeRecord", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form,
                 new object[] { new byte[] { 0x26, 0x13, 0x01, 0x08, 0, 0, 1, 2, 3, 4, 5, 0x10, 0x68, 0x13, 0x88, 0 }, EventArgs.Empty });
             Assert.Equal(3, Find<RichTextBox>("richTextBox1").Lines.Count(line => line != ""));
         }
