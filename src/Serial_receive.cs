@@ -309,8 +309,6 @@ namespace Serial_receive
         {
             DateTime now = DateTime.Now;
             byte[] time = new byte[15];
-            // Timestamp used to build the SETRTCC frame.
-            string pomlanie = String.Format("{0:yyMMddHHdmmss }", now);
 
             int year =      now.Year - 2000;
             int month =     now.Month;
