@@ -167,7 +167,7 @@ namespace Serial_receive
                 Temp /= 100.0;
                 // Humidity is in hundredths of a percent. For example, 0x13 0x88 = 5000, which
                 // gives 50.00 %.
-                double Humidity = (UInt16)((dataIN[13] << 8) + dataIN[14]);
+                double Humidity = (dataIN[13] << 8) + dataIN[14];
                 Humidity /= 100.0;
 
                 Record newRecord = new Record(Timestamp, Identificator, Temp, Humidity);
@@ -183,7 +183,7 @@ namespace Serial_receive
             {
                 // The line settings are fixed at 9600 baud, 8 data bits, no parity and 1 stop bit.
                 // The handler is attached before Open so no early data is missed.
-                sp = new SerialPort((sp_ports.SelectedItem as ComboboxItem).Value.ToString(), 9600, Parity.None, 8, StopBits.One);
+                sp = new SerialPort((sp_ports.SelectedItem as ComboboxItem).Value, 9600, Parity.None, 8, StopBits.One);
                 sp.DataReceived += new
                     SerialDataReceivedEventHandler(DataReceivedHandler);
                 // A part record left from an earlier port is not joined to this port's data.
