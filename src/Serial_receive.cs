@@ -110,8 +110,8 @@ namespace Serial_receive
             // A record can arrive over several events, and one event can bring several records.
             while (sp.BytesToRead > 0)
             {
-                dataCount += sp.Read(dataIN, dataCount, 16 - dataCount);
-                if (dataCount == 16)
+                dataCount += sp.Read(dataIN, dataCount, dataIN.Length - dataCount);
+                if (dataCount == dataIN.Length)
                 {
                     dataCount = 0;
                     // Decoding touches richTextBox1, so it is marshalled to the UI thread. BeginInvoke
@@ -342,7 +342,7 @@ namespace Serial_receive
 
             if (sp.IsOpen)
             {
-                sp.Write(time, 0, 15);
+                sp.Write(time, 0, time.Length);
             }
         }
         
